@@ -822,6 +822,10 @@ public class Main : MonoBehaviour {
 			}
 			
 		}
+		for (int i = 0; i < cestas.Length; i++) {
+			cestas[i].localPosition = posCestas[i];
+			cestas[i].localRotation = rotCestas[i];
+		}
 	}
 		
     #region Conquistas
@@ -968,7 +972,7 @@ public class Main : MonoBehaviour {
 	void GanhaConquista(int numC) {
 		print("GanhaConquista "+numC);
 		Est.conquistasAtuaisVencidas[numC] = true;
-		PlayerPrefs.SetInt("conq"+numC, 1);
+		PlayerPrefs.SetInt("conq"+Est.conquistasAtuais[numC], 1);
 	}
 	
 	string GeraListaConquistas() {
@@ -1002,6 +1006,10 @@ public class Main : MonoBehaviour {
 	
 	public void RegistrarEvento(Eventos tipoEvento) {
         FlurryAgent.Instance.logEvent(_eventos[tipoEvento].ToString());		
+	}
+	
+	void OnApplicationFocus(bool focus) {
+		Est.onFocus = focus;
 	}
 	
 	void OnDestroy()
