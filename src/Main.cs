@@ -397,8 +397,8 @@ public class Main : MonoBehaviour {
 	public void EscolhaTema(int t) {
 		Est.tema = t;
 		
-		// Themes 15 to 17 are the Spanish ones. They switch the sprites and sounds to Spanish, and
-		// lingua selects the column in traducoesImg.
+		// Themes 15 to 17 are the Spanish ones. They switch the sprites and sounds to Spanish, the
+		// others switch them back to English, and lingua selects the column in traducoesImg.
 		bool spanish = Est.tema == 15 || Est.tema == 16 || Est.tema == 17;
 		
 		if(spanish){
@@ -406,6 +406,7 @@ public class Main : MonoBehaviour {
 			lingua = 1;
 			RegistrarEvento(Eventos.Spanish);
 		}else{
+			translate(0);
 			lingua = 0;
 			RegistrarEvento(Eventos.English);
 		}

@@ -311,6 +311,9 @@ public class JogoTestes : IDisposable
         Assert.Contains("sprite telaInicial/inicial_treino: practica", linhas);
         Assert.Contains(Lanca(Est.respCerta), l => l.StartsWith("som acerto") && l.EndsWith("s"));
         Assert.Contains("sprite telaAlerta/alerta: muy-cerca", Faz("camera 10"));
+        linhas = Faz("camera 20", "toque btPause", "toque btMenu", "espera 0.5", "toque tema0");
+        Assert.Contains("sprite telaInicial/inicial_treino: training", linhas);
+        Assert.Contains("sprite telaGameOver/esgotado: tempo-esgotado_us", linhas);
     }
 
     [Fact]
