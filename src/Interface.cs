@@ -101,12 +101,12 @@ public class Interface : MonoBehaviour
                 {
                     // Ceil keeps 0.2 s remaining showing as "01" rather than "00".
                     tempoTM.text = Mathf.Ceil(Est.main.timePergunta).ToString();
-                    if (tempoTM.text.ToCharArray().Length < 2)
+                    if (tempoTM.text.Length < 2)
                     {
                         tempoTM.text = "0" + tempoTM.text;
                     }
 
-                    if (tempoTM.text.ToCharArray()[0] == '1')
+                    if (tempoTM.text[0] == '1')
                     {
                         tempoTM.Spacing = 15;
                     }
@@ -155,7 +155,7 @@ public class Interface : MonoBehaviour
 
             // Scroll range runs from -scrollMin (-90) up to count * distB - scrollMax - 80. With
             // 20 achievements that is 1600 - 630 - 80 = 890.
-            scrollPos = Mathf.Clamp(scrollPos + velScreen * 1, -scrollMin, Conquistas.conquistas.Length * distB - scrollMax - 80);
+            scrollPos = Mathf.Clamp(scrollPos + velScreen, -scrollMin, Conquistas.conquistas.Length * distB - scrollMax - 80);
 
             for (int i = 0; i < Conquistas.conquistas.Length; i++)
             {
@@ -292,7 +292,7 @@ public class Interface : MonoBehaviour
         for (int i = 0; i < Conquistas.conquistas.Length; i++)
         {
             Hashtable conq = Conquistas.conquistas[i];
-            GameObject newBoxConq = (GameObject)Instantiate(boxConq, scrollCont.transform.position + Vector3.down * i * 0, Quaternion.identity);
+            GameObject newBoxConq = (GameObject)Instantiate(boxConq, scrollCont.position, Quaternion.identity);
             // Position here does not matter, because Update places every box each frame by its
             // name.
             newBoxConq.transform.parent = scrollCont;

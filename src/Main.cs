@@ -316,10 +316,9 @@ public class Main : MonoBehaviour {
 
 	
 	public void Logar() {
-		int idG = PlayerPrefs.GetInt("id", 0);
 		Est.server.Send(
 			new Conectarse_Localhost(
-				idG,
+				PlayerPrefs.GetInt("id", 0),
 				PlayerPrefs.GetInt("pontos", 0),
 				GeraListaConquistas(),
 				PlayerPrefs.GetInt("tema")
@@ -551,7 +550,7 @@ public class Main : MonoBehaviour {
 					f2.renderer.material.mainTexture = Resources.Load(pergunta[i+1].Split('#')[1], typeof(Texture)) as Texture;
 				}
 				else {
-					Debug.LogWarning(">>>>>>>>> "+pergunta[i+1].ToString() );
+					Debug.LogWarning(">>>>>>>>> "+pergunta[i+1] );
 					t.text = pergunta[i+1];
 					f2.renderer.material.mainTexture = null;
 				}
@@ -579,10 +578,9 @@ public class Main : MonoBehaviour {
 		
 		// Both overlays are moved off-screen every frame and shown again below only when their
 		// condition holds.
-		Transform _focus = Est.inter.telaFocus;		
-		Vector3 _local = Vector3.one * 99999f;	
-		Est.inter.telaAlerta.localPosition = _local;		
-		_focus.localPosition = _local;		
+		Vector3 foraDaTela = Vector3.one * 99999f;	
+		Est.inter.telaAlerta.localPosition = foraDaTela;		
+		Est.inter.telaFocus.localPosition = foraDaTela;		
 		
 		if ( Est.paused ) {
 			//nao executa nada;
@@ -615,15 +613,13 @@ public class Main : MonoBehaviour {
 			pertoDemais = Vector3.Distance(transform.position, ImageTarget.position) < 11.5f;
 			
 			if (pertoDemais) {
-				Est.inter.telaAlerta.localPosition = new Vector3 (0,0,-20);;
+				Est.inter.telaAlerta.localPosition = new Vector3 (0,0,-20);
 				// Row 11 is the "too close" image for the current language.
 				alerta.SetSprite(traducoesImg[11][lingua]);
 			}
 			
-			Vector3 e = Input.mousePosition;
-			
 			// Presses in the top 20% or left 20% of the screen never start a throw.
-			if (e.y < Screen.height*0.8f) {
+			if (Input.mousePosition.y < Screen.height*0.8f) {
 				if ( Input.mousePosition.x > Screen.width * 0.2f ) {
 					if ( Input.GetMouseButtonDown(0) && currentBall ) {
 						pontoStart = Input.mousePosition;
@@ -639,7 +635,7 @@ public class Main : MonoBehaviour {
 				force = Mathf.Clamp( (Input.mousePosition.y - pontoStart.y) / Screen.height, 0, 0.5f );
 				// force * 2 maps to 0..1, so the bar moves from y = -320 when empty to y = 320
 				// when full.
-				barBall.transform.localPosition = new Vector3(0, 640 * (force * 2f) - 320, -2f);
+				barBall.localPosition = new Vector3(0, 640 * (force * 2f) - 320, -2f);
 				barClipped.ClipRect = new Rect(0, 0, 1, force * 2f);
 			}
 			
@@ -1006,7 +1002,7 @@ public class Main : MonoBehaviour {
 	}
 	
 	public void RegistrarEvento(Eventos tipoEvento) {
-        FlurryAgent.Instance.logEvent(_eventos[tipoEvento].ToString());		
+        FlurryAgent.Instance.logEvent(_eventos[tipoEvento]);		
 	}
 	
 	void OnApplicationFocus(bool focus) {
