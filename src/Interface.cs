@@ -161,39 +161,39 @@ public class Interface : MonoBehaviour
             {
                 Transform box = GameObject.Find("conqBox" + i).transform;
 
-                float posin = i * -distB + scrollPos;
+                float posY = i * -distB + scrollPos;
 
                 float s = 1;
 
-                // Inside MargS (80) units past the top edge, s falls from 1 to 0. At posin = -50,
+                // Inside MargS (80) units past the top edge, s falls from 1 to 0. At posY = -50,
                 // s = (80 - 40) / 80 = 0.5.
-                if (posin > -scrollMin)
+                if (posY > -scrollMin)
                 {
-                    s = (MargS - (posin + scrollMin)) / MargS;
+                    s = (MargS - (posY + scrollMin)) / MargS;
                 }
-                // Mirrors the top fade at the bottom edge. At posin = -670, s = (80 - 40) / 80 =
+                // Mirrors the top fade at the bottom edge. At posY = -670, s = (80 - 40) / 80 =
                 // 0.5.
-                if (posin < -scrollMax)
+                if (posY < -scrollMax)
                 {
-                    s = (MargS + (posin + scrollMax)) / MargS;
+                    s = (MargS + (posY + scrollMax)) / MargS;
                 }
 
                 // Height collapses to 0 while width only shrinks to 95%, and the whole box is then
                 // scaled by 0.8. Values of s outside 0..1 are clamped here.
                 box.localScale = new Vector3(0.95f + Mathf.Clamp(s, 0, 1) * 0.05f, Mathf.Clamp(s, 0, 1), 1) * 0.8f;
-                if (posin > -scrollMin)
+                if (posY > -scrollMin)
                 {
                     // Shifts a shrinking box by half of the height it lost. At s = 0.5 that is 20
                     // units down.
-                    box.localPosition = new Vector3(0, posin - (1 - s) * distB * 0.5f, -1);
+                    box.localPosition = new Vector3(0, posY - (1 - s) * distB * 0.5f, -1);
                 }
-                else if (posin < -scrollMax)
+                else if (posY < -scrollMax)
                 {
-                    box.localPosition = new Vector3(0, posin + (1 - s) * distB * 0.5f, -1);
+                    box.localPosition = new Vector3(0, posY + (1 - s) * distB * 0.5f, -1);
                 }
                 else
                 {
-                    box.localPosition = new Vector3(0, posin, -1);
+                    box.localPosition = new Vector3(0, posY, -1);
                 }
             }
         }
@@ -363,11 +363,11 @@ public class Interface : MonoBehaviour
 
             // pos is 1-based. A player ranked past ten takes over the last row showing the real
             // rank, so pos 37 writes "37" into boxRank9. A pos of 0 or less highlights nothing.
-            int posis = Mathf.Min(pos, maxR) - 1;
+            int linhaJogador = Mathf.Min(pos, maxR) - 1;
 
-            if (posis >= 0)
+            if (linhaJogador >= 0)
             {
-                Transform box = GameObject.Find("boxRank" + posis).transform;
+                Transform box = GameObject.Find("boxRank" + linhaJogador).transform;
 
                 box.GetComponent<tk2dSprite>().SetSprite("campo-ranking-eu");
                 box.Find("posT").GetComponent<tk2dTextMesh>().text = pos.ToString();

@@ -721,11 +721,11 @@ public class Main : MonoBehaviour {
 			TestaConquistasTipo("estrelaP");
 			
 			
-			int pegPSave = Est.numPergunta;
+			int perguntaSalva = Est.numPergunta;
 
 			setTimeout(()=>{
 				// The repositioning is skipped if a new question started during the delay.
-				if ( pegPSave != Est.numPergunta ) return;
+				if ( perguntaSalva != Est.numPergunta ) return;
 				
 				ReposCestas();
 			}, 0.5f);
@@ -781,11 +781,11 @@ public class Main : MonoBehaviour {
 		
 		currentBall = null;
 		
-		int pegPSave = Est.numPergunta;
+		int perguntaSalva = Est.numPergunta;
 		setTimeout(()=>{
 			// A refill from an earlier question, or one arriving after time ran out, must not
 			// create a stray ball.
-			if ( pegPSave != Est.numPergunta ) return;
+			if ( perguntaSalva != Est.numPergunta ) return;
 			if ( endBolas ) return;
 			
 			CriaBola();
