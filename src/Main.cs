@@ -263,7 +263,7 @@ public class Main : MonoBehaviour {
 		audios.Add("erro2s", Resources.Load("Sons/erro2s"));		
 		audios.Add("erro3s", Resources.Load("Sons/erro3s"));		
 		
-		for ( int i = 0; i < 3; i++) {
+		for ( int i = 0; i < cestas.Length; i++) {
 			cestas[i] = GameObject.Find(i.ToString()).transform;
 		}
 		
